@@ -6,7 +6,7 @@ namespace InstallInfoGenerator
 {
     /// <summary>
     /// Reads ASP.NET MVC install paths from HKLM and writes them into the ASPMVC element of
-    /// Installinfo.xml. The key and path fields are shared by every probe, so each probe leaves
+    /// InstallInfo.xml. The key and path fields are shared by every probe, so each probe leaves
     /// state behind for the next one.
     /// </summary>
     class ASPMVC
@@ -276,7 +276,7 @@ namespace InstallInfoGenerator
         /// </summary>
         public void XMLParse()
         {
-            String file = "Installinfo.xml";
+            String file = "InstallInfo.xml";
             XmlDocument doc = new XmlDocument();
             doc.Load(file);
             XmlNodeList nodeList = doc.GetElementsByTagName("ASPMVC");

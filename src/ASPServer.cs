@@ -7,7 +7,7 @@ namespace InstallInfoGenerator
 {
     /// <summary>
     /// Finds local ASP.NET development web server executables for three releases and writes their
-    /// paths into the ASPServer element of Installinfo.xml.
+    /// paths into the ASPServer element of InstallInfo.xml.
     /// </summary>
     class ASPServer
     {
@@ -130,7 +130,7 @@ namespace InstallInfoGenerator
 
         public void XMLParse()
         {
-            string path = @"Installinfo.xml";
+            string path = @"InstallInfo.xml";
 
             XmlDocument xml = new XmlDocument();
             xml.XmlResolver = null;

@@ -8,7 +8,7 @@ namespace InstallInfoGenerator
     /// Records which of a few browser versions are present and writes them into the Browsers
     /// section of the report.
     /// </summary>
-    class Browser
+    class BrowserBuild
     {
         private string isIE9installed = string.Empty;
 		private string isFF3installed = string.Empty;
@@ -97,7 +97,7 @@ namespace InstallInfoGenerator
         /// </summary>
         public void XMLParse()
         {
-            string XMLPath = "Installinfo.xml";
+            string XMLPath = "InstallInfo.xml";
             System.Xml.XmlDocument XMLDoc = new System.Xml.XmlDocument();
 
             XMLDoc.Load(XMLPath);

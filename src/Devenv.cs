@@ -6,7 +6,7 @@ namespace InstallInfoGenerator
 {
     /// <summary>
     /// Finds installed development environments for four releases, one full edition and three
-    /// express editions each, and writes their executable paths into Installinfo.xml. Each path
+    /// express editions each, and writes their executable paths into InstallInfo.xml. Each path
     /// field stays null unless its registry key exists and the executable is found on disk.
     /// </summary>
     class Devenv
@@ -295,13 +295,13 @@ namespace InstallInfoGenerator
         }
 
         /// <summary>
-        /// Fills an existing document rather than creating one. Load throws if Installinfo.xml is
+        /// Fills an existing document rather than creating one. Load throws if InstallInfo.xml is
         /// missing from the current working directory, and the relative path is resolved against
         /// that directory.
         /// </summary>
         public void XMLParse()
         {            
-            string path = @"Installinfo.xml";
+            string path = @"InstallInfo.xml";
                         
             XmlDocument xml = new XmlDocument();
             // With no resolver, any DTD or external entity referenced by the file is not fetched

@@ -9,8 +9,8 @@ namespace InstallInfoGenerator
         string Path;
         string version;
         /// <summary>
-        /// One Framework instance is shared, so the result of Framework40 stays cached for
-        /// GACUnInsatll.
+        /// One Framework instance is shared; install and uninstall each call Framework40 on it
+        /// before they read its path.
         /// </summary>
         Framework fra = new Framework();
         SDK sdk = new SDK();
@@ -30,28 +30,26 @@ namespace InstallInfoGenerator
               
                     fra.Framework40();
                     if (!string.IsNullOrEmpty(fra.isFramework40installedPath)) {
-                        Register40("4.0\\InstallInfoLibrary.dll");
+                        Register40(System.IO.Path.Combine("4.0", "InstallInfoLibrary.dll"));
                     }
                
             }
             else if(GACStatus=="remove")
             {
-                // On remove, Framework40 has not been called on this instance, so Unregister40
-                // runs only if an earlier call already filled the path.
+                // The uninstall calls Framework40 itself, so Unregister40 runs whenever .NET 4
+                // is found.
                 GACUnInsatll();
             
             }
             else if (GACStatus == "reinstall")
             {
                 // Uninstall runs before install so that reinstall starts from an empty GAC entry.
-                // By then Framework40 has not run yet, so the 4.0 uninstall depends on earlier
-                // state.
                 GACUnInsatll();
                 GACInsatll();
                
                     fra.Framework40();
                     if (!string.IsNullOrEmpty(fra.isFramework40installedPath)) {
-                        Register40("4.0\\InstallInfoLibrary.dll");
+                        Register40(System.IO.Path.Combine("4.0", "InstallInfoLibrary.dll"));
                     }
                 
             }
@@ -95,11 +93,12 @@ namespace InstallInfoGenerator
         }
         private void GACInsatll()
         {
-             Register20("2.0\\InstallInfoLibrary.dll");
+             Register20(System.IO.Path.Combine("2.0", "InstallInfoLibrary.dll"));
         }
         private void GACUnInsatll()
         {
              Unregister20("InstallInfoLibrary");
+             fra.Framework40();
              if (!string.IsNullOrEmpty(fra.isFramework40installedPath))
              {
                  Unregister40("InstallInfoLibrary");

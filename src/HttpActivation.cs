@@ -33,7 +33,7 @@ namespace InstallInfoGenerator
         }
         public void XMLParse()
         {
-            String file = "Installinfo.xml";
+            String file = "InstallInfo.xml";
             XmlDocument doc = new XmlDocument();
             doc.Load(file);
             XmlNodeList nodeList = doc.GetElementsByTagName("HttpActivation");

@@ -94,12 +94,12 @@ namespace InstallInfoGenerator
                        }
                        // The helper path is relative to the working directory. Its entire stdout,
                        // including any newline, becomes PortNo.
-                       if (Flag && System.IO.File.Exists("..\\Find IIS Port Number\\FindIISPortNo.exe"))
+                       if (Flag && System.IO.File.Exists(System.IO.Path.Combine("..", "Find IIS Port Number", "FindIISPortNo.exe")))
                        {
                            Process p = new Process();
                            p.StartInfo.UseShellExecute = false;
                            p.StartInfo.RedirectStandardOutput = true;
-                           p.StartInfo.FileName = "..\\Find IIS Port Number\\FindIISPortNo.exe";
+                           p.StartInfo.FileName = System.IO.Path.Combine("..", "Find IIS Port Number", "FindIISPortNo.exe");
                            p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                            p.Start();
                            // Stdout is read before WaitForExit, so a full output pipe cannot block
@@ -118,7 +118,7 @@ namespace InstallInfoGenerator
     /// </summary>
     public void XMLParse()
         {
-            String file = "Installinfo.xml";
+            String file = "InstallInfo.xml";
             XmlDocument doc = new XmlDocument();
             doc.Load(file);
             XmlNodeList nodeList = doc.GetElementsByTagName("IIS");

@@ -7,7 +7,7 @@ using System.IO;
 namespace InstallInfoGenerator
 {
     /// <summary>
-    /// Fills IIS Express paths into slots 5 to 7 of the IIS element in Installinfo.xml.
+    /// Fills IIS Express paths into slots 5 to 7 of the IIS element in InstallInfo.xml.
     /// </summary>
     class IISExpress
     {
@@ -57,7 +57,7 @@ namespace InstallInfoGenerator
 
             }
         public void XMLParse() {
-            String file = "Installinfo.xml";
+            String file = "InstallInfo.xml";
             XmlDocument doc = new XmlDocument();
             doc.Load(file);
             XmlNodeList nodeList = doc.GetElementsByTagName("IIS");

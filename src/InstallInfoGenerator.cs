@@ -14,7 +14,7 @@ namespace InstallInfoGenerator
 {
     /// <summary>
     /// Collects .NET Framework 2.0, 3.5 and 4.0 registry data into fields, then writes them into
-    /// the Framework20, Framework35 and Framework40 elements of Installinfo.xml.
+    /// the Framework20, Framework35 and Framework40 elements of InstallInfo.xml.
     /// </summary>
     class Framework
     {
@@ -236,7 +236,7 @@ namespace InstallInfoGenerator
         }
 
         /// <summary>
-        /// Needs Installinfo.xml in the working directory, with Framework40, Framework35 and
+        /// Needs InstallInfo.xml in the working directory, with Framework40, Framework35 and
         /// Framework20 elements each holding at least four children in the order version, service
         /// pack, MSBuild path, assemblies path. A missing element throws here, and this method has
         /// no catch.
@@ -244,7 +244,7 @@ namespace InstallInfoGenerator
         public void XMLParse()
        
         {
-             string path = "Installinfo.xml";      
+             string path = "InstallInfo.xml";      
              XmlDocument document = new XmlDocument();
              document.Load(path);
             
@@ -390,7 +390,7 @@ namespace InstallInfoGenerator
         /// </summary>
         public void XMLParse()
         {
-            string path = "Installinfo.xml";
+            string path = "InstallInfo.xml";
 
             XmlDocument document = new XmlDocument();
             document.Load(path);
@@ -503,7 +503,7 @@ namespace InstallInfoGenerator
         /// </summary>
         public void XMLParseInstalled(string version, string PathType, string path,string platformNames)
         {  
-            string path1 = "Installinfo.xml";
+            string path1 = "InstallInfo.xml";
             
 
             XmlDocument document = new XmlDocument();
@@ -574,7 +574,7 @@ namespace InstallInfoGenerator
 
         public void XMLParseSample(string version, string PathType, string path)
         {
-            string path1 = "Installinfo.xml";
+            string path1 = "InstallInfo.xml";
            
             XmlDocument document = new XmlDocument();
             document.Load(path1);
@@ -702,7 +702,7 @@ namespace InstallInfoGenerator
         public void XMLParse(string version, string key)
         {
                          
-            string path = "Installinfo.xml";
+            string path = "InstallInfo.xml";
             XmlDocument document = new XmlDocument();
             document.Load(path);
             XmlElement keyPath;

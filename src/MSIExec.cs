@@ -33,10 +33,10 @@ namespace InstallInfoGenerator
                 }
             }
         }
-        //To parse the Installinfo.xml
+        //To parse the InstallInfo.xml
         public void XMLParse()
         {
-            String file = "Installinfo.xml";
+            String file = "InstallInfo.xml";
             XmlDocument doc = new XmlDocument();
             doc.Load(file);
             XmlNodeList nodeList = doc.GetElementsByTagName("MSIExec");

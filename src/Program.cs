@@ -131,13 +131,14 @@ namespace InstallInfoGenerator
                 MSIExec msi = new MSIExec();
                 msi.MSI();
 
+                // Runs after all collectors and before the copies, so the carried-over version
+                // lands in the finished report that is copied and that any cache action uses.
+                Program.CurrentFrameworkWrirte();
+
                 CopyInstallInfoXML copyXmls = new CopyInstallInfoXML();
 
                 GACProcess gacProcess = new GACProcess();
 
-                // Runs after all collectors so the carried-over version lands in the finished
-                // report before any cache action uses it.
-                Program.CurrentFrameworkWrirte();
                 if (argsStatus)
                 {
                     gacProcess.GACProcessPath(GACProcessArgs);

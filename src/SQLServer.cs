@@ -211,7 +211,7 @@ namespace InstallInfoGenerator
         /// </summary>
         public void XMLParse()
         {
-            string XMLPath = "Installinfo.xml";
+            string XMLPath = "InstallInfo.xml";
             System.Xml.XmlDocument XMLDoc = new System.Xml.XmlDocument();
 
             XMLDoc.Load(XMLPath);
