@@ -10,7 +10,10 @@ namespace InstallInfoGenerator.Tests
     {
         static readonly string[] SampleFolders = { "Config", "Silverlight/SilverlightSampleBrowser.Web", "BI/Silverlight/SampleBrowser/SilverlightSampleBrowser.Web" };
 
-        /// <summary>Points SamplesFolder at Root/samples for the exe's version and makes the given sample folders.</summary>
+        /// <summary>
+        /// Points SamplesFolder at Root/samples for the exe's version and makes the given sample
+        /// folders; .NET 4 is there so that nothing else is logged.
+        /// </summary>
         static string Samples(RunFolder run, params string[] folders)
         {
             string samples = run.Folder("samples", folders.Select(folder => folder + "/").ToArray());

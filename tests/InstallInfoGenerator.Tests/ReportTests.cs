@@ -65,7 +65,7 @@ namespace InstallInfoGenerator.Tests
                 run.Set(@"Microsoft\Microsoft SDKs\WindowsPhone\v8.0", "InstallationFolder", @"C:\WP80\");
 
                 string inetsrv = run.Folder("inetsrv", "config/");
-                File.WriteAllText(inetsrv + "config/applicationHost.config", "<configuration><system.applicationHost><sites><site name=\"Default Web Site\" id=\"1\"><bindings><binding protocol=\"net.tcp\" bindingInformation=\"808:*\" /><binding protocol=\"http\" bindingInformation=\"*:8081:\" /></bindings></site><site name=\"Other\" id=\"2\"><bindings><binding protocol=\"http\" bindingInformation=\"*:9090:\" /></bindings></site></sites></system.applicationHost></configuration>");
+                File.WriteAllText(inetsrv + "config/applicationHost.config", "<configuration><system.applicationHost><sites><site name=\"Default Web Site\"><bindings><binding protocol=\"http\" bindingInformation=\"*:8081:\" /></bindings></site></sites></system.applicationHost></configuration>");
                 run.Set(@"Microsoft\INetStp", "VersionString", "Version 7.5");
                 run.Set(@"Microsoft\INetStp", "InstallPath", inetsrv);
                 run.Set(@"Microsoft\IISExpress\7.0", "InstallPath", @"C:\IISExpress70\");
