@@ -24,9 +24,7 @@ namespace InstallInfoGenerator.Tests
         static RunFolder()
         {
             // Mono reads this once, on the process's first registry call; the program inherits it.
-            string store = Path.Combine(Path.GetTempPath(), "iig-registry-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", store);
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(store, true);
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "iig-registry-" + Guid.NewGuid().ToString("N")));
         }
 
         public readonly string Root = Path.Combine(Path.GetTempPath(), "iig-" + Guid.NewGuid().ToString("N"));
@@ -108,6 +106,7 @@ namespace InstallInfoGenerator.Tests
         public void Dispose()
         {
             Directory.Delete(Root, true);
+            Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE", false);
         }
     }
 }
