@@ -13,9 +13,9 @@ using Xunit;
 namespace InstallInfoGenerator.Tests
 {
     /// <summary>
-    /// A temp copy of the build's output (the run folder and "Find IIS Port Number" beside it), an
-    /// emptied HKLM\SOFTWARE in the test run's own registry store, and the built program started in
-    /// the run folder under Mono as a user would.
+    /// A temp copy of the build's output (the run folder and "Find IIS Port Number" beside it),
+    /// HKLM\SOFTWARE in the test run's own registry store (emptied again on Dispose), and the built
+    /// program started in the run folder under Mono as a user would.
     /// </summary>
     sealed class RunFolder : IDisposable
     {
@@ -44,7 +44,6 @@ namespace InstallInfoGenerator.Tests
             Start.UseShellExecute = false;
             Start.RedirectStandardOutput = true;
             Start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE", false);
         }
 
         /// <summary>Writes a value under HKLM\SOFTWARE\key.</summary>
