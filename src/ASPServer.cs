@@ -46,13 +46,14 @@ namespace InstallInfoGenerator
             if (key != null)
             {
                 Path = (string)key.GetValue("Path");
+                key.Close();
 
                 // The registry Path is used only when the server executable is found there.
                 // Otherwise the search falls back to the fixed DevServer 9.0 folder under Program
                 // Files.
                 if (File.Exists(string.Format("{0}\\WebDev.WebServer.EXE", Path))) 
                 {
-                    isGetVS2008ASPServerPath = Path + "WebDev.WebServer.EXE";
+                    isGetVS2008ASPServerPath = System.IO.Path.Combine(Path, "WebDev.WebServer.EXE");
                 }
                 else
                 {

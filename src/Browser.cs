@@ -30,6 +30,7 @@ namespace InstallInfoGenerator
             if (key != null)
             {
                 var sVersion = (string)key.GetValue("Build");
+                key.Close();
                 if (sVersion != null)
                 {
                    
@@ -56,6 +57,7 @@ namespace InstallInfoGenerator
             if (key != null)
             {
                 string version = (string)key.GetValue("CurrentVersion");
+                key.Close();
                 if (version != null)
                 {
                     string finalVersion = Regex.Match(version, @"(3\.0)*", RegexOptions.None).Value;
@@ -76,6 +78,7 @@ namespace InstallInfoGenerator
             if (key != null)
             {
                 string version = (string)key.GetValue("CurrentVersion");
+                key.Close();
                 if (version != null)
                 {
                     string finalVersion =Regex.Match(version,@"(3\.5)*", RegexOptions.None).Value;

@@ -39,6 +39,7 @@ namespace InstallInfoGenerator
                 if (key != null)
                 {
                     samplesFolder = (string)key.GetValue("");
+                    key.Close();
 
                     if (Directory.Exists(Path.Combine(samplesFolder, @"Silverlight\SilverlightSampleBrowser.Web")))
                         if (File.Exists("InstallInfo.xml"))

@@ -27,6 +27,7 @@ namespace InstallInfoGenerator
                 // If the key exists but the value is missing, Path becomes null and the element is
                 // written empty.
                 Path = (string)key.GetValue("RuntimeInstallPath");
+                key.Close();
                 isHttpActivation = Path;
 
             }

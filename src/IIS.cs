@@ -37,6 +37,7 @@ namespace InstallInfoGenerator
                 // spaces, leaving "7.5".
                 Version = (string)key.GetValue("VersionString");
                 var Path = (string)key.GetValue("InstallPath");
+                key.Close();
                 if (Version != null)
                 {                  
                     Version1 = Regex.Replace(Version, "[a-zA-Z ]", "");
@@ -106,6 +107,7 @@ namespace InstallInfoGenerator
                            // the child process.
                            string output = p.StandardOutput.ReadToEnd();
                            p.WaitForExit();
+                           p.Close();
                            PortNo = output;
                        }
                    }

@@ -34,12 +34,14 @@ namespace InstallInfoGenerator
                 // Each subkey name is a version string. Names other than 7.0, 7.5 and 8.0 are
                 // skipped.
                 iisversion = key.GetSubKeyNames();
+                key.Close();
                 foreach (string temp in iisversion)
                 {
                     temppath = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\IISExpress\\" + temp);
                     // If a subkey disappears between enumeration and open, temppath is null and
                     // this call throws.
                     string Path = (string)temppath.GetValue("InstallPath");
+                    temppath.Close();
                     if (temp == "7.0")
                     {
                         isiisexp70installed = Path;

@@ -71,11 +71,9 @@ namespace InstallInfoGenerator
                 if (key != null)
                 {
                      version = (string)key.GetValue("Version");
-                     // ToString throws if the SP value is absent, so a key without SP goes to the
-                     // catch block and leaves the MSBuild and assembly paths unset.
-                     isFramework20ServicePackVersion = key.GetValue("SP").ToString();
-                     // Falls back to the key's own version name when only SP is present; a missing
-                     // SP never reaches this line.
+                     // A key without an SP value leaves the service pack null.
+                     isFramework20ServicePackVersion = key.GetValue("SP")?.ToString();
+                     // Falls back to the key's own version name when only SP is present.
                      if (version == null && isFramework20ServicePackVersion != null)
                          version = "v2.0.50727";
                      isFramework20installedPath = version;
@@ -130,9 +128,8 @@ namespace InstallInfoGenerator
                 if (key != null)
                 {
                     version = (string)key.GetValue("Version");
-                    // Same as Framework20: a missing SP value throws and skips the rest of this
-                    // probe.
-                    isFramework35ServicePackVersion = key.GetValue("SP").ToString();
+                    // Same as Framework20: a missing SP value leaves the service pack null.
+                    isFramework35ServicePackVersion = key.GetValue("SP")?.ToString();
                     isFramework35installedPath = version;
 
                 }
@@ -207,11 +204,11 @@ namespace InstallInfoGenerator
 
                 }
 
-                // Throws NullReferenceException when the Client key or its Version value is
-                // absent; the catch then leaves the assembly path unset.
-                if (isFramework40installedPath.StartsWith("4.5") && keySubpath == "12.0")
+                // A missing Client key or Version value leaves the version null, and keySubpath
+                // keeps the value set above.
+                if (isFramework40installedPath != null && isFramework40installedPath.StartsWith("4.5") && keySubpath == "12.0")
                     keySubpath = "12.0";
-                else if (isFramework40installedPath.StartsWith("4.5"))
+                else if (isFramework40installedPath != null && isFramework40installedPath.StartsWith("4.5"))
                         keySubpath = "11.0";
 
 
@@ -473,6 +470,7 @@ namespace InstallInfoGenerator
                                      }
                                  }
                              }
+                             versionKey.Close();
                             
                              XMLParseInstalled(keyName, "InstalledPath", isstudioLocation, platforms);                            
                         }
@@ -490,6 +488,7 @@ namespace InstallInfoGenerator
                          issampleLocation = null;
                          versionKey = Registry.LocalMachine.OpenSubKey(sampleLocation + "\\" + keyName);
                          path = versionKey.GetValue("") as string;
+                         versionKey.Close();
                          issampleLocation = path;
                          XMLParseSample(keyName, "SamplePath", issampleLocation);
                          checkSiblingNode++;
@@ -498,8 +497,8 @@ namespace InstallInfoGenerator
         }
 
         /// <summary>
-        /// Appends a new EssentialStudio element unless the last child read matched the version; a
-        /// match adds another path element to the element at checkSiblingNode.
+        /// Appends a new EssentialStudio element unless a child already has the version; a match
+        /// adds another path element to that child.
         /// </summary>
         public void XMLParseInstalled(string version, string PathType, string path,string platformNames)
         {  
@@ -518,7 +517,7 @@ namespace InstallInfoGenerator
             {
                 XmlNode node1 = nodes;
                 XmlNode childNode = document.GetElementsByTagName(nodeName3)[checkSiblingNode];
-                // Only the Version attribute of the last child survives this loop, and the loop
+                // Stops at the first child with this version and takes it as childNode; the loop
                 // runs only when an element exists at checkSiblingNode.
                 foreach (XmlNode childNode1 in nodeList[0].ChildNodes)
                 {
@@ -528,6 +527,11 @@ namespace InstallInfoGenerator
                         reader.Read();
                         verionsInstalled = reader.GetAttribute("Version");
                         reader.Close();
+                        if (verionsInstalled == version)
+                        {
+                            childNode = childNode1;
+                            break;
+                        }
                     }
                 }
                 if (verionsInstalled != version)

@@ -29,6 +29,7 @@ namespace InstallInfoGenerator
             {
                 // "as string" yields null for a missing or non-string value instead of throwing.
                 path = key.GetValue("Install Path") as string;
+                key.Close();
                 if (path != null)
                 {
                     isWindowsPhone71installedPath = path;
@@ -46,6 +47,7 @@ namespace InstallInfoGenerator
                 if (key != null)
                 {
                     path = key.GetValue("InstallationFolder") as string;
+                    key.Close();
                     if (path != null)
                     {
                         isWindowsPhone80installedPath = path;

@@ -66,11 +66,13 @@ namespace InstallInfoGenerator
                         {
                             operatingSystem = "Windows Vista";
                         }
-                        else if (version.Minor == 1 && version.Build.ToString() == "7600")
+                        // Desktop and server share builds 7600 and 7601; ProductType tells them apart.
+                        else if (version.Minor == 1 && (version.Build.ToString() == "7600" || version.Build.ToString() == "7601")
+                            && (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\ProductOptions").GetValue("ProductType") != "WinNT")
                         {
                             operatingSystem = "Windows Server 2008 R2";
                         }
-                        else if (version.Minor == 1 && version.Build.ToString() == "7601")
+                        else if (version.Minor == 1 && (version.Build.ToString() == "7600" || version.Build.ToString() == "7601"))
                         {
                             operatingSystem = "Windows 7";
                         }

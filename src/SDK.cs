@@ -211,9 +211,7 @@ namespace InstallInfoGenerator
                 Path = (string)key.GetValue("InstallationFolder");
                 if (Path != null)
                 {
-                    // The existence check looks for the tool in bin, while the stored path points
-                    // into the NETFX 4.0 Tools subfolder.
-                    if (File.Exists(string.Format("{0}\\bin\\gacutil.exe", Path)))
+                    if (File.Exists(string.Format("{0}\\bin\\NETFX 4.0 Tools\\gacutil.exe", Path)))
                     {
                         is2010SDkGac40installedPath = Path + @"bin\NETFX 4.0 Tools\gacutil.exe";
                     }
@@ -221,8 +219,8 @@ namespace InstallInfoGenerator
             }
         }
         /// <summary>
-        /// Reads the same v7.0A key as SDK40GAC40Util, so both fields are set or both left null
-        /// together.
+        /// Reads the same v7.0A key as SDK40GAC40Util, but looks for the tool in bin itself, so
+        /// either field may be set without the other.
         /// </summary>
         public void SDK40GAC20Util()
         {

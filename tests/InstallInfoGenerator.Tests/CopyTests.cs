@@ -12,13 +12,12 @@ namespace InstallInfoGenerator.Tests
 
         /// <summary>
         /// Points SamplesFolder at Root/samples for the exe's version and makes the given sample
-        /// folders; .NET 4 is there so that nothing else is logged.
+        /// folders.
         /// </summary>
         static string Samples(RunFolder run, params string[] folders)
         {
             string samples = run.Folder("samples", folders.Select(folder => folder + "/").ToArray());
             run.Set(@"Syncfusion\Essential Suite\SamplesFolder\" + AssemblyName.GetAssemblyName(Path.Combine(run.Work, "InstallInfoGenerator.exe")).Version, "", samples);
-            run.Set(@"Microsoft\NET Framework Setup\NDP\v4\Client", "Version", "4.0.30319");
             return samples;
         }
 
@@ -66,7 +65,6 @@ namespace InstallInfoGenerator.Tests
                 string log = Path.Combine(run.Work, "InstallInfo.log");
                 string rule = new string('*', 65);
                 File.WriteAllText(run.Report, "<InstallInfo />");
-                run.Set(@"Microsoft\NET Framework Setup\NDP\v4\Client", "Version", "4.0.30319");
                 run.Set(@"Microsoft\Microsoft SQL Server Compact Edition\v4.0", "Version", "4.0.8482.1");
 
                 Assert.Equal(1, run.Run("false", "none"));

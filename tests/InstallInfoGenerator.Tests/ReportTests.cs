@@ -73,12 +73,13 @@ namespace InstallInfoGenerator.Tests
                 run.Set(@"Microsoft\IISExpress\8.0", "InstallPath", @"C:\IISExpress80\");
 
                 string devServer = run.Folder("devserver", "WebDev.WebServer.EXE");
-                run.Set(@"Microsoft\ASP.NET\2.0.507271.0", "Path", devServer);
+                // A Path without a trailing separator still names the file inside it.
+                run.Set(@"Microsoft\ASP.NET\2.0.507271.0", "Path", devServer.TrimEnd('/'));
                 run.Set(@"Microsoft\NET Framework Setup\NDP\v3.0\Setup\Windows Communication Foundation", "RuntimeInstallPath", @"C:\WCF\");
 
                 string sdk20 = run.Folder("sdk20", "bin/gacutil.exe");
                 string sdk60 = run.Folder("sdk60A", "bin/gacutil.exe");
-                string sdk70 = run.Folder("sdk70A", "bin/gacutil.exe");
+                string sdk70 = run.Folder("sdk70A", "bin/gacutil.exe", "bin/NETFX 4.0 Tools/gacutil.exe");
                 string sdk80 = run.Folder("sdk80A", "bin/NETFX 4.0 Tools/gacutil.exe");
                 string sdk81 = run.Folder("sdk81A", "bin/NETFX 4.5.1 Tools/gacutil.exe");
                 run.Set(@"Microsoft\Microsoft SDKs\.NETFramework\v2.0", "InstallationFolder", sdk20);
@@ -226,24 +227,17 @@ namespace InstallInfoGenerator.Tests
         }
 
         [Fact]
-        public void AFrameworkKeyWithoutServicePackIsLoggedAndTheOthersStillRead()
+        public void AFrameworkKeyWithoutServicePackIsStillRead()
         {
             using (RunFolder run = new RunFolder())
             {
+                string msbuild20 = run.Folder("msbuild20", "Msbuild.exe");
                 run.Set(@"Microsoft\NET Framework Setup\NDP\v2.0.50727", "Version", "2.0.50727.4927");
-                run.Set(@"Microsoft\MSBuild\ToolsVersions\2.0", "MSBuildToolsPath", run.Folder("msbuild20", "Msbuild.exe"));
-                run.Set(@"Microsoft\NET Framework Setup\NDP\v3.5", "Version", "3.5.30729.4926");
-                run.Set(@"Microsoft\NET Framework Setup\NDP\v3.5", "SP", 1);
-                run.Set(@"Microsoft\NET Framework Setup\NDP\v4\Client", "Version", "4.0.30319");
+                run.Set(@"Microsoft\MSBuild\ToolsVersions\2.0", "MSBuildToolsPath", msbuild20);
 
-                Assert.Equal(1, run.Run("false", "none"));
+                Assert.Equal(0, run.Run("false", "none"));
 
-                Assert.Equal(new[] { "", "", "", "" }, run.Section("Framework20"));
-                Assert.Equal(new[] { "3.5.30729.4926", "1", "", "" }, run.Section("Framework35"));
-                string log = File.ReadAllText(Path.Combine(run.Work, "InstallInfo.log"));
-                Assert.StartsWith("Date Time : ", log);
-                Assert.EndsWith(new string('*', 65), log);
-                Assert.Equal(2, log.Split(new[] { "Error Details : " }, StringSplitOptions.None).Length);
+                Assert.Equal(new[] { "2.0.50727.4927", "", msbuild20 + "Msbuild.exe", "" }, run.Section("Framework20"));
             }
         }
     }
