@@ -13,7 +13,7 @@ namespace InstallInfoGenerator
     {
         Microsoft.Win32.RegistryKey key;
         String path;
-        //To finf MVC1 installedpath
+        //To find MVC1 installedpath
         string isMVC1installedPath;
         /// <summary>
         /// The probes run before XMLParse because XMLParse only copies the fields. Their order

@@ -26,7 +26,7 @@ namespace InstallInfoGenerator
             {
                 // The 2.0 build is always registered. The 4.0 build is registered only when
                 // Framework40 reports an install path.
-                GACInsatll();
+                GACInstall();
               
                     fra.Framework40();
                     if (!string.IsNullOrEmpty(fra.isFramework40installedPath)) {
@@ -38,14 +38,14 @@ namespace InstallInfoGenerator
             {
                 // The uninstall calls Framework40 itself, so Unregister40 runs whenever .NET 4
                 // is found.
-                GACUnInsatll();
+                GACUnInstall();
             
             }
             else if (GACStatus == "reinstall")
             {
                 // Uninstall runs before install so that reinstall starts from an empty GAC entry.
-                GACUnInsatll();
-                GACInsatll();
+                GACUnInstall();
+                GACInstall();
                
                     fra.Framework40();
                     if (!string.IsNullOrEmpty(fra.isFramework40installedPath)) {
@@ -91,11 +91,11 @@ namespace InstallInfoGenerator
             }
                
         }
-        private void GACInsatll()
+        private void GACInstall()
         {
              Register20(System.IO.Path.Combine("2.0", "InstallInfoLibrary.dll"));
         }
-        private void GACUnInsatll()
+        private void GACUnInstall()
         {
              Unregister20("InstallInfoLibrary");
              fra.Framework40();

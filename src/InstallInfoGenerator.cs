@@ -420,7 +420,7 @@ namespace InstallInfoGenerator
         RegistryKey key = null;
         RegistryKey versionKey = null;
         string path = null;
-        string verionsInstalled = null;
+        string versionsInstalled = null;
         /// <summary>
         /// Index of the EssentialStudio element matched against the current samples subkey. It
         /// advances once per sample and never resets, so it assumes samples subkeys line up with
@@ -525,16 +525,16 @@ namespace InstallInfoGenerator
                     {                        
                         XmlNodeReader reader = new XmlNodeReader(childNode1);
                         reader.Read();
-                        verionsInstalled = reader.GetAttribute("Version");
+                        versionsInstalled = reader.GetAttribute("Version");
                         reader.Close();
-                        if (verionsInstalled == version)
+                        if (versionsInstalled == version)
                         {
                             childNode = childNode1;
                             break;
                         }
                     }
                 }
-                if (verionsInstalled != version)
+                if (versionsInstalled != version)
                 {
                     Essentialversion = document.CreateElement(nodeName3);
                     Essentialversion.SetAttribute(nodeName1, version);
@@ -599,9 +599,9 @@ namespace InstallInfoGenerator
                     {
                         XmlNodeReader reader = new XmlNodeReader(childNode1);
                         reader.Read();
-                        verionsInstalled = reader.GetAttribute("Version");
+                        versionsInstalled = reader.GetAttribute("Version");
                         reader.Close();
-                        if (verionsInstalled == version)
+                        if (versionsInstalled == version)
                         {
                             // Writes into the last child, which for elements built by
                             // XMLParseInstalled is SamplePath.
@@ -638,8 +638,8 @@ namespace InstallInfoGenerator
         string studioLocation = @"SOFTWARE\Syncfusion\Essential Suite\InstalledVersions\Keys";
         RegistryKey key = null;
         string CurrentVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-        string verionsInstalled = null;
-        public void InsatllLocation()
+        string versionsInstalled = null;
+        public void InstallLocation()
         {
             key = Registry.LocalMachine.OpenSubKey(studioLocation);
             if (key != null)
@@ -717,9 +717,9 @@ namespace InstallInfoGenerator
                 {                    
                     XmlNodeReader reader = new XmlNodeReader(childNode1);
                     reader.Read();
-                    verionsInstalled = reader.GetAttribute("Version");
+                    versionsInstalled = reader.GetAttribute("Version");
                     reader.Close();
-                    if (verionsInstalled.Contains(version))
+                    if (versionsInstalled.Contains(version))
                     {
                         keyPath = document.CreateElement("Key");
                         keyPath.InnerText = key;

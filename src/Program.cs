@@ -76,7 +76,7 @@ namespace InstallInfoGenerator
             CurrentFrameworkRead();
             // When no template exists the whole report step is skipped and the program exits with
             // 0, unless the framework read above failed.
-            bool res =RepalceInstallInfoXMLFile();
+            bool res =ReplaceInstallInfoXMLFile();
             if (res)
             {
                 
@@ -126,14 +126,14 @@ namespace InstallInfoGenerator
                 essential.Essential();
 
                 EssentialStudioKeys keys = new EssentialStudioKeys();
-                keys.InsatllLocation();
+                keys.InstallLocation();
 
                 MSIExec msi = new MSIExec();
                 msi.MSI();
 
                 // Runs after all collectors and before the copies, so the carried-over version
                 // lands in the finished report that is copied and that any cache action uses.
-                Program.CurrentFrameworkWrirte();
+                Program.CurrentFrameworkWrite();
 
                 CopyInstallInfoXML copyXmls = new CopyInstallInfoXML();
 
@@ -200,7 +200,7 @@ namespace InstallInfoGenerator
             }
         }
 
-        private static void CurrentFrameworkWrirte()
+        private static void CurrentFrameworkWrite()
         {
             try
             {
@@ -235,9 +235,9 @@ namespace InstallInfoGenerator
         /// Returns true only when the template exists; an existing report is deleted first because
         /// File.Copy does not overwrite.
         /// </summary>
-        private static bool RepalceInstallInfoXMLFile()
+        private static bool ReplaceInstallInfoXMLFile()
         {
-            bool blnStaus = false;
+            bool blnStatus = false;
             if (System.IO.File.Exists("InstallInfo.xml"))
             {
                 // The old report is removed even when no template is present, so a failed run
@@ -246,15 +246,15 @@ namespace InstallInfoGenerator
                 if (System.IO.File.Exists("InstallInfoTemplate.xml"))
                 {
                     System.IO.File.Copy("InstallInfoTemplate.xml", "InstallInfo.xml");
-                    blnStaus = true;
+                    blnStatus = true;
                 }
             }
             else if(System.IO.File.Exists("InstallInfoTemplate.xml"))
             {
                     System.IO.File.Copy("InstallInfoTemplate.xml", "InstallInfo.xml");
-                    blnStaus = true;
+                    blnStatus = true;
             }
-            return blnStaus;
+            return blnStatus;
         }
     }
 }

@@ -16,12 +16,9 @@ namespace InstallInfoGenerator
         private string isSQL2005installedPath;
 		private string isSQL2008installedPath;
 		private string isSQL2012installedPath;
-		/// <summary>
-		/// These field names are spelled "insatlled" as written; XMLParse relies on the same names.
-		/// </summary>
-		private string isSQL31CEinsatlledpath;
-		private string isSQL35CEinsatlledpath;
-		private string isSQL40CEinsatlledpath;
+		private string isSQL31CEinstalledPath;
+		private string isSQL35CEinstalledPath;
+		private string isSQL40CEinstalledPath;
 
         /// <summary>
         /// Shared scratch field overwritten by each lookup before being copied into its own result.
@@ -135,7 +132,7 @@ namespace InstallInfoGenerator
                     // ToString throws when InstallDir is absent; that case is logged as an error
                     // and marks the run as failed, unlike the "as string" lookups above.
                     Path = key.GetValue("InstallDir").ToString();
-                    isSQL40CEinsatlledpath = Path;
+                    isSQL40CEinstalledPath = Path;
                 }
             }
             catch (Exception ex)
@@ -160,7 +157,7 @@ namespace InstallInfoGenerator
                 if (key != null)
                 {
                     Path = key.GetValue("InstallDir").ToString();
-                    isSQL35CEinsatlledpath = Path;
+                    isSQL35CEinstalledPath = Path;
                 }
             }
             catch (Exception ex)
@@ -185,7 +182,7 @@ namespace InstallInfoGenerator
                 if (key != null)
                 {
                     Path = key.GetValue("InstallDir").ToString();
-                    isSQL31CEinsatlledpath = Path;
+                    isSQL31CEinstalledPath = Path;
                 }
             }
             catch (Exception ex)
@@ -219,9 +216,9 @@ namespace InstallInfoGenerator
             SQLServer[0].ChildNodes[0].InnerText = isSQL2012installedPath;
             SQLServer[0].ChildNodes[1].InnerText = isSQL2008installedPath;
             SQLServer[0].ChildNodes[2].InnerText = isSQL2005installedPath;
-            SQLServer[0].ChildNodes[3].InnerText = isSQL40CEinsatlledpath;
-            SQLServer[0].ChildNodes[4].InnerText = isSQL35CEinsatlledpath;
-            SQLServer[0].ChildNodes[5].InnerText = isSQL31CEinsatlledpath;
+            SQLServer[0].ChildNodes[3].InnerText = isSQL40CEinstalledPath;
+            SQLServer[0].ChildNodes[4].InnerText = isSQL35CEinstalledPath;
+            SQLServer[0].ChildNodes[5].InnerText = isSQL31CEinstalledPath;
             XMLDoc.Save(XMLPath);
 
         }
