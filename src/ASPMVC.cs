@@ -86,7 +86,7 @@ namespace InstallInfoGenerator
         {
             // Path is cleared first, so a value left over from ASPMVC2 cannot be recorded as the
             // VS2008 path.
-            path = null; ;
+            path = null;
             key =
                Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\ASP.NET MVC 2\\Visual Studio 2008");
             if (key != null)

@@ -12,10 +12,9 @@ namespace InstallInfoGenerator
     class Devenv
     {
         /// <summary>
-        /// Holds the InstallDir value of the key being probed, not a version number. Each probe
-        /// overwrites it.
+        /// Holds the InstallDir value of the key being probed. Each probe overwrites it.
         /// </summary>
-        string version;
+        string installDir;
         /// <summary>
         /// Reused for every probe in Devenv1, so it always holds the last key opened.
         /// </summary>
@@ -72,14 +71,14 @@ namespace InstallInfoGenerator
                 // GetValue returns null when InstallDir is missing. Formatting a null argument
                 // gives an empty string, so the existence check below then looks for
                 // "\devenv.exe".
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\devenv.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\devenv.exe", installDir)))
                 {
                         // The stored path appends the file name directly to InstallDir, with no
                         // separator. It matches the file checked above only when InstallDir
                         // already ends in a backslash, for example "C:\VS\Common7\IDE\" gives
                         // "C:\VS\Common7\IDE\devenv.exe".
-                        is2013installedPath = version + "devenv.exe";
+                        is2013installedPath = installDir + "devenv.exe";
                 }
             }
 
@@ -87,10 +86,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VCSExpress\12.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VCSExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VCSExpress.exe", installDir)))
                 {
-                    isVCSExpress2013installedPath = version + "VCSExpress.exe";
+                    isVCSExpress2013installedPath = installDir + "VCSExpress.exe";
                 }
             }
 
@@ -98,10 +97,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VBExpress\12.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VBExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VBExpress.exe", installDir)))
                 {
-                    isVBExpress2013installedPath = version + "VBExpress.exe";
+                    isVBExpress2013installedPath = installDir + "VBExpress.exe";
                 }
             }
 
@@ -109,10 +108,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VWDExpress\12.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VWDExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VWDExpress.exe", installDir)))
                 {
-                    isVWDExpress2013installedPath = version + "VWDExpress.exe";
+                    isVWDExpress2013installedPath = installDir + "VWDExpress.exe";
                 }
             }
 
@@ -120,10 +119,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\11.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\devenv.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\devenv.exe", installDir)))
                 {
-                        is2012installedPath = version + "devenv.exe";
+                        is2012installedPath = installDir + "devenv.exe";
                 }
             }
 
@@ -131,10 +130,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VCSExpress\11.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VCSExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VCSExpress.exe", installDir)))
                 {
-                    isVCSExpress2012installedPath = version + "VCSExpress.exe";
+                    isVCSExpress2012installedPath = installDir + "VCSExpress.exe";
                 }
             }
 
@@ -142,10 +141,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VBExpress\11.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VBExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VBExpress.exe", installDir)))
                 {
-                    isVBExpress2012installedPath = version + "VBExpress.exe";
+                    isVBExpress2012installedPath = installDir + "VBExpress.exe";
                 }
             }
 
@@ -153,10 +152,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VWDExpress\11.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VWDExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VWDExpress.exe", installDir)))
                 {
-                    isVWDExpress2012installedPath = version + "VWDExpress.exe";
+                    isVWDExpress2012installedPath = installDir + "VWDExpress.exe";
                 }
             }
 
@@ -164,10 +163,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\10.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\devenv.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\devenv.exe", installDir)))
                 {
-                        is2010installedPath = version + "devenv.exe";
+                        is2010installedPath = installDir + "devenv.exe";
                 }
             }
 
@@ -175,10 +174,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VCSExpress\10.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VCSExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VCSExpress.exe", installDir)))
                 {
-                    isVCSExpress2010installedPath = version + "VCSExpress.exe";
+                    isVCSExpress2010installedPath = installDir + "VCSExpress.exe";
                 }
             }
 
@@ -186,10 +185,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VBExpress\10.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VBExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VBExpress.exe", installDir)))
                 {
-                    isVBExpress2010installedPath = version + "VBExpress.exe";
+                    isVBExpress2010installedPath = installDir + "VBExpress.exe";
                 }
             }
 
@@ -197,10 +196,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VWDExpress\10.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VWDExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VWDExpress.exe", installDir)))
                 {
-                    isVWDExpress2010installedPath = version + "VWDExpress.exe";
+                    isVWDExpress2010installedPath = installDir + "VWDExpress.exe";
                 }
             }
 
@@ -208,10 +207,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\9.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\devenv.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\devenv.exe", installDir)))
                 {
-                    is2008installedPath = version + "devenv.exe";
+                    is2008installedPath = installDir + "devenv.exe";
                 }
             }
 
@@ -219,10 +218,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VCSExpress\9.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VCSExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VCSExpress.exe", installDir)))
                 {
-                    isVCSExpress2008installedPath = version + "VCSExpress.exe";
+                    isVCSExpress2008installedPath = installDir + "VCSExpress.exe";
                 }
             }
 
@@ -230,10 +229,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VBExpress\9.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VBExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VBExpress.exe", installDir)))
                 {
-                    isVBExpress2008installedPath = version + "VBExpress.exe";
+                    isVBExpress2008installedPath = installDir + "VBExpress.exe";
                 }
             }
 
@@ -241,10 +240,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VWDExpress\9.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VWDExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VWDExpress.exe", installDir)))
                 {
-                    isVWDExpress2008installedPath = version + "VWDExpress.exe";
+                    isVWDExpress2008installedPath = installDir + "VWDExpress.exe";
                 }
             }
 
@@ -252,10 +251,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\8.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\devenv.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\devenv.exe", installDir)))
                 {
-                    is2005installedPath = version + "devenv.exe";
+                    is2005installedPath = installDir + "devenv.exe";
                 }
             }
 
@@ -263,10 +262,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VCSExpress\8.0");
             if (key != null) 
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VCSExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VCSExpress.exe", installDir)))
                 {
-                    isVCSExpress2005installedPath = version + "VCSExpress.exe";
+                    isVCSExpress2005installedPath = installDir + "VCSExpress.exe";
                 }
             }
 
@@ -274,10 +273,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VBExpress\8.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VBExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VBExpress.exe", installDir)))
                 {
-                    isVBExpress2005installedPath = version + "VBExpress.exe";
+                    isVBExpress2005installedPath = installDir + "VBExpress.exe";
                 }
             }
 
@@ -285,10 +284,10 @@ namespace InstallInfoGenerator
             key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VWDExpress\8.0");
             if (key != null)
             {
-                version = (string)key.GetValue("InstallDir");
-                if (File.Exists(string.Format("{0}\\VWDExpress.exe", version)))
+                installDir = (string)key.GetValue("InstallDir");
+                if (File.Exists(string.Format("{0}\\VWDExpress.exe", installDir)))
                 {
-                    isVWDExpress2005installedPath = version + "VWDExpress.exe";
+                    isVWDExpress2005installedPath = installDir + "VWDExpress.exe";
                 }
             }
 

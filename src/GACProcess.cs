@@ -12,7 +12,7 @@ namespace InstallInfoGenerator
         /// One Framework instance is shared; install and uninstall each call Framework40 on it
         /// before they read its path.
         /// </summary>
-        Framework fra = new Framework();
+        Framework framework = new Framework();
         SDK sdk = new SDK();
         private Microsoft.Win32.RegistryKey key;
         string isSDkGACinstalledPath;
@@ -28,8 +28,8 @@ namespace InstallInfoGenerator
                 // Framework40 reports an install path.
                 GACInstall();
               
-                    fra.Framework40();
-                    if (!string.IsNullOrEmpty(fra.isFramework40installedPath)) {
+                    framework.Framework40();
+                    if (!string.IsNullOrEmpty(framework.isFramework40installedPath)) {
                         Register40(System.IO.Path.Combine("4.0", "InstallInfoLibrary.dll"));
                     }
                
@@ -47,8 +47,8 @@ namespace InstallInfoGenerator
                 GACUnInstall();
                 GACInstall();
                
-                    fra.Framework40();
-                    if (!string.IsNullOrEmpty(fra.isFramework40installedPath)) {
+                    framework.Framework40();
+                    if (!string.IsNullOrEmpty(framework.isFramework40installedPath)) {
                         Register40(System.IO.Path.Combine("4.0", "InstallInfoLibrary.dll"));
                     }
                 
@@ -98,8 +98,8 @@ namespace InstallInfoGenerator
         private void GACUnInstall()
         {
              Unregister20("InstallInfoLibrary");
-             fra.Framework40();
-             if (!string.IsNullOrEmpty(fra.isFramework40installedPath))
+             framework.Framework40();
+             if (!string.IsNullOrEmpty(framework.isFramework40installedPath))
              {
                  Unregister40("InstallInfoLibrary");
              }

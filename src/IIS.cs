@@ -16,7 +16,7 @@ namespace InstallInfoGenerator
     {
         private Microsoft.Win32.RegistryKey key;
         String Version;
-        String Version1;
+        String VersionNumber;
         string isiis51installed;
         string isiis60installed;
         string isiis70installed;
@@ -40,30 +40,30 @@ namespace InstallInfoGenerator
                 key.Close();
                 if (Version != null)
                 {                  
-                    Version1 = Regex.Replace(Version, "[a-zA-Z ]", "");
+                    VersionNumber = Regex.Replace(Version, "[a-zA-Z ]", "");
                    // Only the exact versions 8.0, 7.5, 7.0, 6.0 and 5.1 are recorded. Any other
                    // version leaves every slot null.
-                   if (Version1 == "8.0")
+                   if (VersionNumber == "8.0")
                     {
                         isiis80installed = Path;
                     }
-                   else if (Version1 == "7.5")
+                   else if (VersionNumber == "7.5")
                    {
                        isiis75installed = Path;
                    }
-                    else if (Version1 == "7.0")
+                    else if (VersionNumber == "7.0")
                     {
                         isiis70installed = Path;
                     }
-                    else if (Version1 == "6.0")
+                    else if (VersionNumber == "6.0")
                     {
                         isiis60installed = Path;
                     }
-                    else if (Version1 == "5.1")
+                    else if (VersionNumber == "5.1")
                     {
                         isiis51installed = Path;
                     }
-                   if (Version1 == "7.5" || Version1 == "7.0" || Version1 == "8.0")
+                   if (VersionNumber == "7.5" || VersionNumber == "7.0" || VersionNumber == "8.0")
                    {
                        bool Flag = false;
                        try

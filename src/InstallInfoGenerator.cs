@@ -245,26 +245,26 @@ namespace InstallInfoGenerator
              XmlDocument document = new XmlDocument();
              document.Load(path);
             
-            XmlNodeList nodeList4 = document.GetElementsByTagName("Framework40");
+            XmlNodeList framework40 = document.GetElementsByTagName("Framework40");
 
-            nodeList4[0].ChildNodes[0].InnerText = isFramework40installedPath;
-            nodeList4[0].ChildNodes[1].InnerText = isFramework40ServicePackVersion;
-            nodeList4[0].ChildNodes[2].InnerText = isFramework40MSBuildinstalledPath;
-            nodeList4[0].ChildNodes[3].InnerText = isFramework40AssembliesinstalledPath;
+            framework40[0].ChildNodes[0].InnerText = isFramework40installedPath;
+            framework40[0].ChildNodes[1].InnerText = isFramework40ServicePackVersion;
+            framework40[0].ChildNodes[2].InnerText = isFramework40MSBuildinstalledPath;
+            framework40[0].ChildNodes[3].InnerText = isFramework40AssembliesinstalledPath;
 
-            XmlNodeList nodeList3 = document.GetElementsByTagName("Framework35");
+            XmlNodeList framework35 = document.GetElementsByTagName("Framework35");
 
-            nodeList3[0].ChildNodes[0].InnerText = isFramework35installedPath;
-            nodeList3[0].ChildNodes[1].InnerText = isFramework35ServicePackVersion;
-            nodeList3[0].ChildNodes[2].InnerText = isFramework35MSBuildinstalledPath;
-            nodeList3[0].ChildNodes[3].InnerText = isFramework35AssembliesinstalledPath;
+            framework35[0].ChildNodes[0].InnerText = isFramework35installedPath;
+            framework35[0].ChildNodes[1].InnerText = isFramework35ServicePackVersion;
+            framework35[0].ChildNodes[2].InnerText = isFramework35MSBuildinstalledPath;
+            framework35[0].ChildNodes[3].InnerText = isFramework35AssembliesinstalledPath;
 
-            XmlNodeList nodeList0 = document.GetElementsByTagName("Framework20");
+            XmlNodeList framework20 = document.GetElementsByTagName("Framework20");
 
-            nodeList0[0].ChildNodes[0].InnerText = isFramework20installedPath;
-            nodeList0[0].ChildNodes[1].InnerText = isFramework20ServicePackVersion;
-            nodeList0[0].ChildNodes[2].InnerText = isFramework20MSBuildinstalledPath;
-            nodeList0[0].ChildNodes[3].InnerText = isFramework20AssembliesinstalledPath;
+            framework20[0].ChildNodes[0].InnerText = isFramework20installedPath;
+            framework20[0].ChildNodes[1].InnerText = isFramework20ServicePackVersion;
+            framework20[0].ChildNodes[2].InnerText = isFramework20MSBuildinstalledPath;
+            framework20[0].ChildNodes[3].InnerText = isFramework20AssembliesinstalledPath;
         
             document.Save(path);
           }
@@ -278,7 +278,7 @@ namespace InstallInfoGenerator
     class Browser
     {
         private string Version = null;
-        private string Version1 = null;
+        private string MajorMinor = null;
         private string Path = null;
         private RegistryKey key = null;
 
@@ -307,21 +307,21 @@ namespace InstallInfoGenerator
                      {
                          // Takes the first three characters, for example "8.0.6001" gives "8.0";
                          // only 6.0, 7.0 and 8.0 are recorded.
-                         Version1 = Regex.Match(Version, "...", RegexOptions.None).Value;
-                         if (Version1 != null)
+                         MajorMinor = Regex.Match(Version, "...", RegexOptions.None).Value;
+                         if (MajorMinor != null)
                          {
-                             if (Version1 == "8.0")
-                             {  isIEinstalledPath = Version1;
+                             if (MajorMinor == "8.0")
+                             {  isIEinstalledPath = MajorMinor;
                                  return;
                              }
-                             if (Version1 == "7.0")
+                             if (MajorMinor == "7.0")
                              {
-                                 isIEinstalledPath = Version1;
+                                 isIEinstalledPath = MajorMinor;
                                  return;
                              }
-                             if (Version1 == "6.0")
+                             if (MajorMinor == "6.0")
                              {
-                                 isIEinstalledPath = Version1;
+                                 isIEinstalledPath = MajorMinor;
                              }
                          }
                      }
@@ -338,15 +338,15 @@ namespace InstallInfoGenerator
                      {
                          // Only "3.0" and "3.5" are recorded; for example "3.6.13" gives "3.6" and
                          // is ignored.
-                         Version1 = Regex.Match(Version, "...", RegexOptions.None).Value;
-                         if (Version1 == "3.0")
+                         MajorMinor = Regex.Match(Version, "...", RegexOptions.None).Value;
+                         if (MajorMinor == "3.0")
                          {
-                             isFirefoxinstalledPath = Version1;
+                             isFirefoxinstalledPath = MajorMinor;
                              return;
                          }
-                         if (Version1 == "3.5")
+                         if (MajorMinor == "3.5")
                          {
-                             isFirefoxinstalledPath = Version1;
+                             isFirefoxinstalledPath = MajorMinor;
                          }
                      }
                  }
@@ -502,42 +502,41 @@ namespace InstallInfoGenerator
         /// </summary>
         public void XMLParseInstalled(string version, string PathType, string path,string platformNames)
         {  
-            string path1 = "InstallInfo.xml";
+            string file = "InstallInfo.xml";
             
 
             XmlDocument document = new XmlDocument();
-            document.Load(path1);
+            document.Load(file);
             XmlElement Essentialversion;
             XmlElement Pathtype;
-            string nodeName3 = "EssentialStudio";
-            string nodeName1 = "Version";
+            string studioTag = "EssentialStudio";
+            string versionAttribute = "Version";
             XmlNodeList nodeList = document.SelectNodes("//EssentialStudios");
             
-            foreach (XmlNode nodes in nodeList)
+            foreach (XmlNode studios in nodeList)
             {
-                XmlNode node1 = nodes;
-                XmlNode childNode = document.GetElementsByTagName(nodeName3)[checkSiblingNode];
+                XmlNode childNode = document.GetElementsByTagName(studioTag)[checkSiblingNode];
                 // Stops at the first child with this version and takes it as childNode; the loop
                 // runs only when an element exists at checkSiblingNode.
-                foreach (XmlNode childNode1 in nodeList[0].ChildNodes)
+                foreach (XmlNode studioNode in nodeList[0].ChildNodes)
                 {
                     if (childNode != null)
                     {                        
-                        XmlNodeReader reader = new XmlNodeReader(childNode1);
+                        XmlNodeReader reader = new XmlNodeReader(studioNode);
                         reader.Read();
                         versionsInstalled = reader.GetAttribute("Version");
                         reader.Close();
                         if (versionsInstalled == version)
                         {
-                            childNode = childNode1;
+                            childNode = studioNode;
                             break;
                         }
                     }
                 }
                 if (versionsInstalled != version)
                 {
-                    Essentialversion = document.CreateElement(nodeName3);
-                    Essentialversion.SetAttribute(nodeName1, version);
+                    Essentialversion = document.CreateElement(studioTag);
+                    Essentialversion.SetAttribute(versionAttribute, version);
 
                     // Keys must stay the first child, because EssentialStudioKeys appends Key
                     // elements to FirstChild.
@@ -549,7 +548,7 @@ namespace InstallInfoGenerator
                     Essentialversion.AppendChild(Pathtype);
 
                     Pathtype = document.CreateElement("Platforms");
-                    Pathtype.InnerText += platformNames;
+                    Pathtype.InnerText = platformNames;
                     Essentialversion.AppendChild(Pathtype);
 
                      // SamplePath must stay the last child, because XMLParseSample fills
@@ -558,7 +557,7 @@ namespace InstallInfoGenerator
                     Pathtype.InnerText = "";
                     Essentialversion.AppendChild(Pathtype);
 
-                    node1.AppendChild(Essentialversion);
+                    studios.AppendChild(Essentialversion);
 
                     }
                     else
@@ -573,31 +572,30 @@ namespace InstallInfoGenerator
 
                     }
 
-                document.Save(path1);
+                document.Save(file);
         }
 
         public void XMLParseSample(string version, string PathType, string path)
         {
-            string path1 = "InstallInfo.xml";
+            string file = "InstallInfo.xml";
            
             XmlDocument document = new XmlDocument();
-            document.Load(path1);
+            document.Load(file);
             XmlElement Essentialversion;
             XmlElement Pathtype;
-            string nodeName3 = "EssentialStudio";
-            string nodeName1 = "Version";
+            string studioTag = "EssentialStudio";
+            string versionAttribute = "Version";
             XmlNodeList nodeList = document.SelectNodes("//EssentialStudios");
             
-            foreach (XmlNode nodes in nodeList)
+            foreach (XmlNode studios in nodeList)
             {
-                XmlNode node1 = nodes;
                 bool check = true;
-                XmlNode childeNode = document.GetElementsByTagName(nodeName3)[checkSiblingNode];
-                foreach (XmlNode childNode1 in nodeList[0].ChildNodes)
+                XmlNode childNode = document.GetElementsByTagName(studioTag)[checkSiblingNode];
+                foreach (XmlNode studioNode in nodeList[0].ChildNodes)
                 {
-                    if (childeNode != null)
+                    if (childNode != null)
                     {
-                        XmlNodeReader reader = new XmlNodeReader(childNode1);
+                        XmlNodeReader reader = new XmlNodeReader(studioNode);
                         reader.Read();
                         versionsInstalled = reader.GetAttribute("Version");
                         reader.Close();
@@ -605,7 +603,7 @@ namespace InstallInfoGenerator
                         {
                             // Writes into the last child, which for elements built by
                             // XMLParseInstalled is SamplePath.
-                            childNode1.LastChild.InnerText = path;
+                            studioNode.LastChild.InnerText = path;
                             check = false;
                         }
 
@@ -614,16 +612,16 @@ namespace InstallInfoGenerator
                 }
                 if (check == true)
                 {
-                    Essentialversion = document.CreateElement(nodeName3);
-                    Essentialversion.SetAttribute(nodeName1, version);                    
+                    Essentialversion = document.CreateElement(studioTag);
+                    Essentialversion.SetAttribute(versionAttribute, version);                    
 
                     Pathtype = document.CreateElement(PathType);
                     Pathtype.InnerText = path;
                     Essentialversion.AppendChild(Pathtype);
 
-                    node1.AppendChild(Essentialversion);
+                    studios.AppendChild(Essentialversion);
                 }
-                    document.Save(path1);               
+                    document.Save(file);               
             }
           }         
         
@@ -711,11 +709,11 @@ namespace InstallInfoGenerator
             document.Load(path);
             XmlElement keyPath;
             XmlNodeList nodeList = document.SelectNodes("//EssentialStudios");
-            foreach (XmlNode childNode1 in nodeList[0].ChildNodes)
+            foreach (XmlNode studioNode in nodeList[0].ChildNodes)
             {
-                if (childNode1 != null && childNode1.Name !="MinimalInstall")
+                if (studioNode != null && studioNode.Name !="MinimalInstall")
                 {                    
-                    XmlNodeReader reader = new XmlNodeReader(childNode1);
+                    XmlNodeReader reader = new XmlNodeReader(studioNode);
                     reader.Read();
                     versionsInstalled = reader.GetAttribute("Version");
                     reader.Close();
@@ -723,7 +721,7 @@ namespace InstallInfoGenerator
                     {
                         keyPath = document.CreateElement("Key");
                         keyPath.InnerText = key;
-                        childNode1.FirstChild.AppendChild(keyPath);
+                        studioNode.FirstChild.AppendChild(keyPath);
                         document.Save(path);
                     }
                 }             

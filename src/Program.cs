@@ -31,7 +31,7 @@ namespace InstallInfoGenerator
         /// Carries the CurrentTargetFrameworkVersion value across the template reset, since the
         /// fresh copy overwrites whatever the previous report held.
         /// </summary>
-        static string framework = string.Empty;
+        static string frameworkVersion = string.Empty;
 
         static int Main(string[] args)
         {
@@ -180,7 +180,7 @@ namespace InstallInfoGenerator
                     XMLDoc.Load(XMLPath);
                     // Throws if the node is absent; the catch logs it and the version stays empty,
                     // so the later write is skipped.
-                    framework = XMLDoc.SelectSingleNode("InstallInfo/CurrentTargetFrameworkVersion").InnerText.ToString();
+                    frameworkVersion = XMLDoc.SelectSingleNode("InstallInfo/CurrentTargetFrameworkVersion").InnerText;
                 }
             }
 
@@ -206,13 +206,13 @@ namespace InstallInfoGenerator
             {
                 string XMLPath = "InstallInfo.xml";
                 // An empty value means nothing was read, so the template's own value is kept.
-                if (System.IO.File.Exists(XMLPath) && framework != "")
+                if (System.IO.File.Exists(XMLPath) && frameworkVersion != "")
                 {
                     System.Xml.XmlDocument XMLDoc = new System.Xml.XmlDocument();
 
                     XMLDoc.Load(XMLPath);
-                    System.Xml.XmlNodeList silverlightTools = XMLDoc.GetElementsByTagName("CurrentTargetFrameworkVersion");
-                    silverlightTools[0].InnerText = framework;
+                    System.Xml.XmlNodeList frameworkVersions = XMLDoc.GetElementsByTagName("CurrentTargetFrameworkVersion");
+                    frameworkVersions[0].InnerText = frameworkVersion;
                     XMLDoc.Save(XMLPath);
                 }
             }

@@ -27,11 +27,10 @@ namespace InstallInfoGenerator
 		private string isSilverlight50SDKinstalledPath;
 
         /// <summary>
-        /// key, Version and Path are shared scratch fields overwritten by every lookup, so each
+        /// key and Path are shared scratch fields overwritten by every lookup, so each
         /// method must read its value before the next one runs.
         /// </summary>
         private Microsoft.Win32.RegistryKey key;
-        private string Version;
         private string Path;
 
         public void SDKInstalled()
@@ -249,10 +248,10 @@ namespace InstallInfoGenerator
             key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Microsoft SDKs\\Silverlight\\v3.0\\Install Path");
             if (key != null)
             {
-                Version = (string)key.GetValue("Install Path");
-                if (Version != null)
+                Path = (string)key.GetValue("Install Path");
+                if (Path != null)
                 {
-                    isSilverlight30SDKinstalledPath = Version;
+                    isSilverlight30SDKinstalledPath = Path;
                 }
             }
         }
@@ -262,10 +261,10 @@ namespace InstallInfoGenerator
             key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Microsoft SDKs\\Silverlight\\v4.0\\Install Path");
             if (key != null)
             {
-                Version = (string)key.GetValue("Install Path");
-                if (Version != null)
+                Path = (string)key.GetValue("Install Path");
+                if (Path != null)
                 {
-                    isSilverlight40SDKinstalledPath = Version;
+                    isSilverlight40SDKinstalledPath = Path;
                 }
             }
         }
@@ -275,10 +274,10 @@ namespace InstallInfoGenerator
             key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Microsoft SDKs\\Silverlight\\v5.0\\Install Path");
             if (key != null)
             {
-                Version = (string)key.GetValue("Install Path");
-                if (Version != null)
+                Path = (string)key.GetValue("Install Path");
+                if (Path != null)
                 {
-                    isSilverlight50SDKinstalledPath = Version;
+                    isSilverlight50SDKinstalledPath = Path;
                 }
             }
         }

@@ -16,7 +16,7 @@ namespace InstallInfoGenerator
         private string isSilverlight50installedPath;
 
         private string Version;
-        private string Version1;
+        private string MajorMinor;
 
         Microsoft.Win32.RegistryKey key;
 
@@ -37,18 +37,18 @@ namespace InstallInfoGenerator
                    // The starred group also matches an empty prefix, so only a version beginning
                    // with one of these prefixes is classified; "5.0.61118.0" gives "5.0", while
                    // "5.1.x" gives "" and stays unset.
-                   Version1 = Regex.Match(Version, @"(5\.0|4\.0|3\.0)*", RegexOptions.None).Value;
-                    if (Version1 != null)
+                   MajorMinor = Regex.Match(Version, @"(5\.0|4\.0|3\.0)*", RegexOptions.None).Value;
+                    if (MajorMinor != null)
                     {
-                        if (Version1 == "5.0")
+                        if (MajorMinor == "5.0")
                         {
                             isSilverlight50installedPath = Version;
                         }
-                        else if (Version1 == "4.0")
+                        else if (MajorMinor == "4.0")
                         {
                             isSilverlight40installedPath = Version;
                         }
-                        else if (Version1 == "3.0")
+                        else if (MajorMinor == "3.0")
                         {
                             isSilverlight30installedPath = Version;
                         }
